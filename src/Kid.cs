@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.AI;
 
 /// <summary>
-/// A kid's state changes only through its GrabAble events.
+/// Walks between waypoints like a customer; its GrabAble events stun it.
 /// </summary>
 public class Kid : MonoBehaviour
 {
@@ -51,8 +51,35 @@ public class Kid : MonoBehaviour
 
     private void Update()
     {
-
-
+        switch (currentState)
+        {
+            case CustomerState.Idle:
+                SearchForNewWaypoint();
+                SetAgentDestination(currentWaypoint.GetPosition());
+                currentState = CustomerState.Run;
+                break;
+            case CustomerState.Run:
+                if (HashArrivedAtWaypoint() == true)
+                {
+                    currentState = CustomerState.Looking;
+                    currentLookTime = currentWaypoint.GetLookTime();
+                }
+                break;
+            case CustomerState.Looking:
+                currentLookTime -= Time.deltaTime;
+                if (currentLookTime < 0)
+                {
+                    currentState = CustomerState.Idle;
+                }
+                break;
+            case CustomerState.Stunned:
+                stunDuration -= Time.deltaTime;
+                if (stunDuration < 0)
+                {
+                    SetStateIdle();
+                }
+                break;
+        }
     }
 
 

@@ -170,6 +170,55 @@ public class JobTests
     }
 
     [Fact]
+    public void KidsWalkStopWhenGrabbedRecoverFromADropAndStunTheCustomerTheyAreThrownAt()
+    {
+        Host.Run(3);
+        Transform kid = Object.FindObjectsOfType<Kid>()[0].transform;
+        NavMeshAgent agent = kid.GetComponent<NavMeshAgent>();
+        Assert.True(agent.enabled);
+        Assert.InRange(Vector3.Distance(kid.position, shop["SpawnPoint"].transform.position), 2.9f, 3.01f);
+        Assert.Contains(Object.FindObjectsOfType<Waypoint>(), w => Math.Abs(Vector3.Distance(w.GetPosition(), kid.position) - agent.remainingDistance) < 0.01f);
+        Do($"go {kid.position.x} {kid.position.z - 2}");
+        Do($"look {kid.position.x} 0 {kid.position.z}");
+        Do($"e");
+        kid = Object.FindObjectsOfType<Rigidbody>().Single(b => !b.useGravity).transform;
+        Assert.False(kid.GetComponent<NavMeshAgent>().enabled);
+
+        Do($"go -5.09 -5.09");
+        Do($"look 0 1.6 0");
+        Host.Run(0.5f);
+        Do($"f");
+        Host.Run(0.3f);
+        Assert.Equal(1, Said("Kid(Clone): plays Scream"));
+        Host.Run(0.5f);
+        Do($"go 25 4");
+        Do($"go 30 8");
+        Host.Run(0.02f);
+        Customer customer = Customers.Last();
+        float stunned = Time.time;
+        Assert.Equal(CustomerState.Stunned, customer.GetCurrentState());
+        Do($"go 2 0");
+        Assert.Equal(CustomerState.Stunned, customer.GetCurrentState());
+
+        Do($"look {kid.position.x} 0 {kid.position.z}");
+        Do($"e");
+        Do($"e");
+        float dropped = Time.time;
+        Do($"go 25 0");
+        Host.Run(1);
+        Vector3 fallen = kid.position;
+        Host.Run(stunned + 3.9f - Time.time);
+        Assert.Equal(CustomerState.Stunned, customer.GetCurrentState());
+        Host.Run(0.2f);
+        Assert.NotEqual(CustomerState.Stunned, customer.GetCurrentState());
+        Host.Run(dropped + 4.9f - Time.time);
+        Assert.Equal(fallen, kid.position);
+        Host.Run(0.2f);
+        Assert.True(kid.GetComponent<NavMeshAgent>().enabled);
+        Assert.NotEqual(fallen, kid.position);
+    }
+
+    [Fact]
     public void TheTaskChainRunsFromTheFirstZoneToTheWinScene()
     {
         Do($"go 25 4");

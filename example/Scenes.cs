@@ -6,7 +6,7 @@ using UnityEngine.AI;
 
 public static class Scenes
 {
-    public const int PickUpLayer = 8;
+    private const int PickUpLayer = 8;
     public static readonly Dictionary<string, GameObject> Objects = new Dictionary<string, GameObject>();
     private static readonly (float x, float z)[] zoneSpots = { (30, 8), (35, 4), (40, 8), (35, 14), (28, 14), (22, 10) };
     private static readonly string[] taskTexts =

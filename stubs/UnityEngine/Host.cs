@@ -2,7 +2,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 
@@ -19,7 +18,6 @@ namespace UnityEngine
         }
 
         public static Action<int> Builder;
-        public static TextWriter Output = Console.Out;
         public static readonly List<string> Lines = new List<string>();
 
         internal static readonly List<GameObject> objects = new List<GameObject>();
@@ -265,7 +263,7 @@ namespace UnityEngine
             }
             string line = FormattableString.Invariant($"{time,7:F2} {text}");
             Lines.Add(line);
-            Output?.WriteLine(line);
+            Console.WriteLine(line);
         }
     }
 }

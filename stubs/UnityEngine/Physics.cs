@@ -19,7 +19,7 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public bool useGravity = true;
-        public float mass = 1;
+        private readonly float mass = 1;
         internal Vector3 velocity;
 
         public void MovePosition(Vector3 position)

@@ -219,6 +219,21 @@ public class JobTests
     }
 
     [Fact]
+    public void AStunnedCustomerOnItsWayResumesThatRouteAfterFourSeconds()
+    {
+        Host.Run(1);
+        Customer customer = Customers[0];
+        var distraction = new GameObject("Distraction");
+        distraction.AddComponent<SphereCollider>().isTrigger = true;
+        distraction.AddComponent<Ablenkung>();
+        distraction.transform.position = customer.transform.position;
+        Host.Run(0.02f);
+        Assert.Equal(CustomerState.Stunned, customer.GetCurrentState());
+        Assert.Equal(4, RunUntil(() => customer.GetCurrentState() != CustomerState.Stunned), 0.03);
+        Assert.Equal(CustomerState.Run, customer.GetCurrentState());
+    }
+
+    [Fact]
     public void TheTaskChainRunsFromTheFirstZoneToTheWinScene()
     {
         Do($"go 25 4");

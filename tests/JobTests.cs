@@ -293,9 +293,9 @@ public class JobTests
         Assert.Equal(1.5f, RunUntil(() => Host.Lines.Count(line => line.Contains("Loudspeaker: plays")) == 2), 0.03);
         Host.Run(3.1f);
 
-        Func<Customer, bool> nearlyThere = c => c.GetCurrentState() == CustomerState.Run && c.GetComponent<NavMeshAgent>().remainingDistance is > 1.3f and < 2.5f;
-        RunUntil(() => Customers.Any(nearlyThere));
-        Customer arriving = Customers.First(nearlyThere);
+        Customer arriving = null;
+        RunUntil(() => (arriving = Customers.FirstOrDefault(c => c.GetCurrentState() == CustomerState.Run
+            && c.GetComponent<NavMeshAgent>().remainingDistance is > 1.3f and < 2.5f)) != null);
         Do($"go 25 4");
         Do($"go 30 8");
         int idle = IdleSounds();

@@ -106,7 +106,7 @@ public class Customer : MonoBehaviour
             currentState = CustomerState.Idle;
             //Zurüxk zum normalen Material
             meshRenderer.material = normalEyeMat;
-
+            return;
         }
 
         // Reaching the player costs them a life, and the customer goes back to wandering.
@@ -233,6 +233,7 @@ public class Customer : MonoBehaviour
     {
         // A stun overrides every state, including a chase, and lasts 4 seconds.
         currentState = CustomerState.Stunned;
+        agent.ResetPath();
         meshRenderer.material = normalEyeMat;
         this.currentLookTime = 0.0f;
         this.stunDuration = 4.0f;

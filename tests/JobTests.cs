@@ -229,7 +229,10 @@ public class JobTests
         distraction.transform.position = customer.transform.position;
         Host.Run(0.02f);
         Assert.Equal(CustomerState.Stunned, customer.GetCurrentState());
-        Assert.Equal(4, RunUntil(() => customer.GetCurrentState() != CustomerState.Stunned), 0.03);
+        Vector3 at = customer.transform.position;
+        Host.Run(3.9f);
+        Assert.Equal(at, customer.transform.position);
+        Assert.Equal(0.1f, RunUntil(() => customer.GetCurrentState() != CustomerState.Stunned), 0.03);
         Assert.Equal(CustomerState.Run, customer.GetCurrentState());
     }
 

@@ -110,6 +110,11 @@ namespace UnityEngine.AI
             return true;
         }
 
+        public void ResetPath()
+        {
+            destination = null;
+        }
+
         internal void Step()
         {
             if (!on || !(destination is Vector3 d))

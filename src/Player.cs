@@ -38,7 +38,7 @@ public class Player : MonoBehaviour
     /// When isLast is set, the win scene loads 3 seconds later; the counter text still updates
     /// first.
     /// </summary>
-    public void AddFinishedTAddTaskFinishedask(bool isLast)
+    public void AddFinishedTask(bool isLast)
     {
         currentTaskFinished++;
         if (isLast)

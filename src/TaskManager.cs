@@ -46,6 +46,6 @@ public class TaskManager : MonoBehaviour
         this.enabled = false;
         spawner.SpawnCustomer();
         // isLast must be set only on the final manager, because it starts the win.
-        player.AddFinishedTAddTaskFinishedask(isLast);
+        player.AddFinishedTask(isLast);
     }
 }

@@ -141,7 +141,7 @@ public class Customer : MonoBehaviour
     private void RunState()
     {
         // Stays in Run until the path is complete and at most 1 unit remains.
-        if (HashArrivedAtWaypoint() == true)
+        if (HasArrivedAtWaypoint() == true)
         {
             currentState = CustomerState.Looking;
             PlayIdleSound();
@@ -212,7 +212,7 @@ public class Customer : MonoBehaviour
     }
 
     //Prüft, ob der Kunde bei einem Wegpunkt angekommen ist
-    private bool HashArrivedAtWaypoint()
+    private bool HasArrivedAtWaypoint()
     {
         //https://stackoverflow.com/questions/47598069/unity-what-determines-how-close-is-navmeshagent-from-destination-before-invokin
         //Ankommen, wenn die Wegpunkte nahe genug sind

@@ -59,7 +59,7 @@ public class Kid : MonoBehaviour
                 currentState = CustomerState.Run;
                 break;
             case CustomerState.Run:
-                if (HashArrivedAtWaypoint() == true)
+                if (HasArrivedAtWaypoint() == true)
                 {
                     currentState = CustomerState.Looking;
                     currentLookTime = currentWaypoint.GetLookTime();
@@ -108,7 +108,7 @@ public class Kid : MonoBehaviour
         this.stunDuration = Mathf.Infinity;
     }
 
-    private bool HashArrivedAtWaypoint()
+    private bool HasArrivedAtWaypoint()
     {
         //https://stackoverflow.com/questions/47598069/unity-what-determines-how-close-is-navmeshagent-from-destination-before-invokin
         //Ankommen, wenn die Wegpunkte nahe genug sind

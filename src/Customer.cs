@@ -100,7 +100,7 @@ public class Customer : MonoBehaviour
         SetAgentDestination(player.transform.position);
 
         //Wenn der Spieler beschäftigt ist mit dem Tasks lösen, soll der Kunde wieder idlen
-        if (player.GetComponent<Player>().IsBeschäftigt() == true)
+        if (player.IsBeschäftigt() == true)
         {
             currentWaypoint = null;
             currentState = CustomerState.Idle;

@@ -67,11 +67,11 @@ public class IPadController : MonoBehaviour
     {
         // Waits one clip length between plays, so the three chimes never overlap and take about
         // three clip lengths.
-        float input = clip.length;
+        float clipLength = clip.length;
         source.PlayOneShot(clip);
-        yield return new WaitForSeconds(input);
+        yield return new WaitForSeconds(clipLength);
         source.PlayOneShot(clip);
-        yield return new WaitForSeconds(input);
+        yield return new WaitForSeconds(clipLength);
         source.PlayOneShot(clip);
     }
 

@@ -16,7 +16,6 @@ public class AttackPlayer : MonoBehaviour
 
     public float CheckPlayerDistance(Vector3 playerPos)
     {
-        float playerDistance = Vector3.Distance(transform.position, playerPos);
-        return playerDistance;
+        return Vector3.Distance(transform.position, playerPos);
     }
 }

@@ -30,8 +30,7 @@ public class GrabAble : MonoBehaviour
             //Zum Grab-Point bewegen und die Position aktualisieren
             float lerpSpeed = 10.0f;
             // With a 0.02 s physics step, t is 0.2, so each step closes 20% of the remaining gap.
-            Vector3 lerpint = Vector3.Lerp(transform.position, objectGrabPointTransform.position, Time.deltaTime * lerpSpeed);
-            rigi.MovePosition(lerpint);
+            rigi.MovePosition(Vector3.Lerp(transform.position, objectGrabPointTransform.position, Time.deltaTime * lerpSpeed));
         }
         
     }

@@ -47,13 +47,11 @@ public class LautsprecherManager : MonoBehaviour
 
         currentDurchsage = durchsageClip;
 
-        AudioClip beginnClip = durchsagenBeginn;
-        float Beginnlength = beginnClip.length;
-        audioSource.PlayOneShot(beginnClip);
+        audioSource.PlayOneShot(durchsagenBeginn);
 
         // PlayOneShot returns at once; waiting the jingle's length keeps the announcement from
         // overlapping it.
-        Invoke("PlayDurchsageSound", Beginnlength);
+        Invoke("PlayDurchsageSound", durchsagenBeginn.length);
     }
 
     public void PlayDurchsageSound()
@@ -67,10 +65,8 @@ public class LautsprecherManager : MonoBehaviour
             clip = currentDurchsage;
         }
 
-        float clipLength = clip.length;
-
         audioSource.PlayOneShot(clip);
-        Invoke("DurchsageBeendet", clipLength);
+        Invoke("DurchsageBeendet", clip.length);
     }
 
     public AudioClip GetRandomAudioClip(AudioClip[] clips)
